@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HairStyleManager : MonoBehaviour {	
+
+	public AudioManager audioManager;
+	public delegate void ClickAction ();
+	public static event ClickAction OnClicked;
+
+	public void cycleHairStyle () {
+		// The click sound plays only when a listener is subscribed.
+		if (OnClicked != null) {
+			OnClicked ();
+			audioManager.buttonClickSFX.Play ();
+		}
+	}
+}
