@@ -69,9 +69,9 @@ public class AudioManager : MonoBehaviour {
         if (isFading) {
             currentTime += Time.deltaTime;
             if (currentTime <= fadeTime) {
-                // The fade starts from the 0.5 crowd level but divides by the full fade time. With
-                // 3 s the value reaches 0 at 1.5 s; for example, 0.75 s gives 0.25.
-                fadeValue = 0.5f - (currentTime / fadeTime);
+                // The fade falls from the 0.5 crowd level to 0 over the full fade time. With 3 s,
+                // 0.75 s gives 0.375.
+                fadeValue = 0.5f - 0.5f * (currentTime / fadeTime);
                 largeCrowd.volume = fadeValue;
             } else {
                 // At the end of the window the crowd is stopped and set back to 0.5, so its next

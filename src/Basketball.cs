@@ -121,9 +121,8 @@ public class Basketball : MonoBehaviour {
         // FindWithTag only finds active objects, so the indicator must be active when the ball
         // wakes.
         ballIndicator = GameObject.FindWithTag("ballIndicator");
-    }
-
-    void Start () {
+        // OnEnable reads scoreboard, and a pooled ball is first enabled before its Start would
+        // run, so the references are looked up here.
         gameManager = GameObject.FindWithTag("gameManager").GetComponent<GameManager>();
         audioManager = GameObject.FindWithTag("audioManager").GetComponent<AudioManager>();
         scoreboard = GameObject.FindWithTag("scoreboard").GetComponent<Scoreboard>();

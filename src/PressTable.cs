@@ -39,10 +39,12 @@ public class PressTable : MonoBehaviour
 
 	void enableLight()
 	{
+		tableLight.SetActive (true);
 	}
 
 	void disableLight()
 	{
+		tableLight.SetActive (false);
 	}
 
 	void enableSign()

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Records each game from StartGame to EndGame and answers UnityAds' replay requests. A replay is
+/// ready once a recording has stopped since the last start.
+/// </summary>
+public class EveryplayFunctions : MonoBehaviour {
+
+	bool replayReady;
+
+	void OnEnable () {
+		GameManager.StartGame += startRecording;
+		GameManager.EndGame += stopRecording;
+		Scoreboard.setMetaData += setMetaData;
+		UnityAds.shareReplay += shareReplay;
+		UnityAds.openEveryplay += openEveryplay;
+		UnityAds.isReplayReady += isReplayReady;
+		UnityAds.isEveryplaySupported += isEveryplaySupported;
+	}
+
+	void OnDisable () {
+		GameManager.StartGame -= startRecording;
+		GameManager.EndGame -= stopRecording;
+		Scoreboard.setMetaData -= setMetaData;
+		UnityAds.shareReplay -= shareReplay;
+		UnityAds.openEveryplay -= openEveryplay;
+		UnityAds.isReplayReady -= isReplayReady;
+		UnityAds.isEveryplaySupported -= isEveryplaySupported;
+	}
+
+	void startRecording () {
+		replayReady = false;
+		Everyplay.StartRecording ();
+	}
+
+	void stopRecording () {
+		Everyplay.StopRecording ();
+		replayReady = true;
+	}
+
+	void setMetaData (string key, object value) {
+		Everyplay.SetMetadata (key, value);
+	}
+
+	void shareReplay () {
+		Everyplay.ShowSharingModal ();
+	}
+
+	void openEveryplay () {
+		Everyplay.Show ();
+	}
+
+	bool isReplayReady () {
+		return replayReady;
+	}
+
+	bool isEveryplaySupported () {
+		return Everyplay.IsSupported ();
+	}
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+/// <summary>
+/// The screens around a game: the tutorial pages, the pause button and the game over screen.
+/// XP and credits earned anywhere are added to the "xpAmount" and "creditAmount" keys.
+/// </summary>
+public class Menu : MonoBehaviour {
+
+	public delegate void MenuAction ();
+	public static event MenuAction GameOver;
+
+	public GameObject tutorialScreen;
+	public GameObject tutorialPage;
+	public GameObject movementTutorialPage;
+	public GameObject pauseButton;
+	public GameObject gameOverScreen;
+	public GameObject nextCredit;
+
+	void OnEnable () {
+		Scoreboard.AddXP += addXP;
+		UnityAds.AddXP += addXP;
+		UnityAds.AddCredit += addCredit;
+		UnityIAP.AddCredit += addCredit;
+		UnityAds.AdWatched += adWatched;
+		UnityIAP.PurchaseComplete += purchaseComplete;
+		UnityIAP.PurchaseFailed += purchaseFailed;
+		UnityIAP.itemUnlocked += itemUnlocked;
+	}
+
+	void OnDisable () {
+		Scoreboard.AddXP -= addXP;
+		UnityAds.AddXP -= addXP;
+		UnityAds.AddCredit -= addCredit;
+		UnityIAP.AddCredit -= addCredit;
+		UnityAds.AdWatched -= adWatched;
+		UnityIAP.PurchaseComplete -= purchaseComplete;
+		UnityIAP.PurchaseFailed -= purchaseFailed;
+		UnityIAP.itemUnlocked -= itemUnlocked;
+	}
+
+	public void showTutorial () {
+		tutorialPage.SetActive (true);
+		movementTutorialPage.SetActive (false);
+	}
+
+	public void showMovementTutorial () {
+		tutorialPage.SetActive (false);
+		movementTutorialPage.SetActive (true);
+	}
+
+	public void gameOver () {
+		gameOverScreen.SetActive (true);
+		nextCredit.SetActive (true);
+		GameOver ();
+	}
+
+	void addXP (int xp) {
+		ObscuredPrefs.SetInt ("xpAmount", ObscuredPrefs.GetInt ("xpAmount") + xp);
+	}
+
+	void addCredit (int amount) {
+		ObscuredPrefs.SetInt ("creditAmount", ObscuredPrefs.GetInt ("creditAmount") + amount);
+	}
+
+	void adWatched () {
+		Debug.Log ("Ad watched");
+	}
+
+	void purchaseComplete (string product) {
+		Debug.Log ("Purchase complete: " + product);
+	}
+
+	void purchaseFailed (string reason) {
+		Debug.Log ("Purchase failed: " + reason);
+	}
+
+	void itemUnlocked (string parentName) {
+		Debug.Log ("Item unlocked: " + parentName);
+	}
+}

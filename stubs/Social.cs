@@ -1,0 +1,47 @@
+// Stand-in for the sign-in and leaderboards service (the platform's games service behind Social):
+// not the service. The local user signs in at once; reported scores and achievements are kept here,
+// and ShowLeaderboardUI prints them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Social
+	{
+		public static readonly LocalUser localUser = new LocalUser ();
+		public static readonly List<KeyValuePair<string, long>> scores = new List<KeyValuePair<string, long>> ();
+		public static readonly List<string> achievements = new List<string> ();
+
+		public static void ReportScore (long score, string board, Action<bool> callback)
+		{
+			scores.Add (new KeyValuePair<string, long> (board, score));
+			callback (true);
+		}
+
+		public static void ReportProgress (string achievementID, double progress, Action<bool> callback)
+		{
+			if (progress >= 100.0 && !achievements.Contains (achievementID))
+				achievements.Add (achievementID);
+			callback (true);
+		}
+
+		public static void ShowLeaderboardUI ()
+		{
+			Debug.Log ("leaderboards:");
+			foreach (var score in scores)
+				Debug.Log ("  " + score.Key + " " + score.Value);
+		}
+	}
+
+	public class LocalUser
+	{
+		public bool authenticated;
+		public string userName = "Player";
+
+		public void Authenticate (Action<bool> callback)
+		{
+			authenticated = true;
+			callback (true);
+		}
+	}
+}

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Static events, PlayerPrefs and the engine's scene are shared: tests run one at a time.
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh install: empty prefs, the scene built as the start builds it, and
+/// what the game prints captured. The scene is unloaded after the test.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	readonly TextWriter console = Console.Out;
+	readonly StringWriter printed = new StringWriter ();
+
+	protected GameTest ()
+	{
+		PlayerPrefs.DeleteAll ();
+		ObscuredPrefs.DeleteAll ();
+		Console.SetOut (printed);
+		Scene.Build ();
+	}
+
+	public void Dispose ()
+	{
+		Engine.Unload ();
+		Console.SetOut (console);
+	}
+
+	/// <summary>Runs host commands and returns what they printed.</summary>
+	protected string Run (params string[] lines)
+	{
+		printed.GetStringBuilder ().Clear ();
+		foreach (var line in lines)
+			Commands.Run (line);
+		return printed.ToString ();
+	}
+
+	protected static T Get<T> () where T : Component { return Scene.Get<T> (); }
+	protected static GameObject Find (string name) { return Scene.Find (name); }
+	protected static string Text (string name) { return Find (name).GetComponent<Text> ().text; }
+
+	/// <summary>A basket by the live ball, the top trigger then the bottom one, for hoop 1 or 2.</summary>
+	protected string Score (int hoop, string net = "hoopTriggerBottom")
+	{
+		return Run ("ball 0 4 0 -1", "hit P" + hoop + "HoopTrigger1", "hit P" + hoop + "HoopTrigger2 " + net);
+	}
+
+	/// <summary>A swish by player 1 from x = 0 into hoop 1.</summary>
+	protected string Swish () { return Run ("shoot 1 0 60 10") + Score (1, "hoopTriggerBack"); }
+
+	/// <summary>A miss: the live ball falls below the rim.</summary>
+	protected string Miss () { return Run ("ball 3 2 0 -1"); }
+}
