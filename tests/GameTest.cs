@@ -31,6 +31,13 @@ public abstract class GameTest : IDisposable
 		Console.SetOut (console);
 	}
 
+	/// <summary>Quits and launches again: the scene is built anew, the prefs are kept.</summary>
+	protected static void Relaunch ()
+	{
+		Engine.Unload ();
+		Scene.Build ();
+	}
+
 	/// <summary>Runs host commands and returns what they printed.</summary>
 	protected string Run (params string[] lines)
 	{
