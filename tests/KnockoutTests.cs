@@ -1,0 +1,82 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 5: knockout, four periods against player 2, with career wins and losses and XP against the AI.</summary>
+public class KnockoutTests : GameTest
+{
+	public KnockoutTests ()
+	{
+		Get<Clock> ().seconds = 5f;
+	}
+
+	string Basket (int player)
+	{
+		return Run ("shoot " + player + " 0 60 10", "hit frontRim" + player) + Score (player);
+	}
+
+	void Periods (int count)
+	{
+		for (int i = 0; i < count; i++)
+			Run ("click GameManager nextQuarter", "wait 5");
+	}
+
+	[Fact]
+	public void FourPeriodsEndTheGameWithAWinAgainstTheAI ()
+	{
+		Run ("click GameManager startGame 2");
+		Assert.True (Get<GameManager> ().player2.gameObject.activeSelf);
+		Basket (1);
+		Basket (2);
+		Basket (1);
+		Assert.Equal ("4", Text ("P1ScoreText"));
+		Assert.Equal ("2", Text ("P2ScoreText"));
+		Run ("wait 5");
+		Assert.Equal ("2", Text ("P1QtrFGMText"));
+		Assert.Equal ("100.0%", Text ("P2QtrFGPText"));
+		Assert.False (Find ("gameOverScreen").activeSelf);
+		Periods (2);
+		Assert.Equal ("N/A", Text ("P1QtrFGPText"));
+		Assert.False (Find ("gameOverScreen").activeSelf);
+		Periods (1);
+		Assert.True (Find ("gameOverScreen").activeSelf);
+		Assert.Equal ("4", Text ("scoreText"));
+		Assert.Equal ("+1", Text ("earnedXPText"));
+		Assert.Equal (1, PlayerPrefs.GetInt ("careerWins"));
+		Assert.Equal (4, ObscuredPrefs.GetInt ("bestKnockout"));
+		Assert.Equal (2, ObscuredPrefs.GetInt ("bestKnockoutWin"));
+	}
+
+	[Fact]
+	public void PeriodWaitsForTheLastBallAndALateBasketIsABuzzerBeater ()
+	{
+		Run ("click GameManager startGame 2", "shoot 1 0 60 10", "hit frontRim1", "wait 5");
+		Assert.Equal ("", Text ("P1QtrFGAText"));
+		Assert.Contains ("Buzzer beater", Score (1));
+		Assert.Equal ("2", Text ("P1ScoreText"));
+		Run ("wait 3.1");
+		Assert.Equal ("1", Text ("P1QtrFGAText"));
+	}
+
+	[Fact]
+	public void TieIsALossAndTheMoneyballRaisesTheLeastXP ()
+	{
+		ObscuredPrefs.SetInt ("MyRivalBELMEVOBasketballMoneyball", 1);
+		Run ("click GameManager startGame 2", "wait 5");
+		Periods (3);
+		Assert.Equal (1, PlayerPrefs.GetInt ("careerLosses"));
+		Assert.Equal ("+5", Text ("earnedXPText"));
+	}
+
+	[Fact]
+	public void NoXPAgainstAHuman ()
+	{
+		Get<GameManager> ().player2.isAI = false;
+		Run ("click GameManager startGame 2");
+		Basket (1);
+		Run ("wait 5");
+		Periods (3);
+		Assert.Equal ("+0", Text ("earnedXPText"));
+		Assert.False (ObscuredPrefs.HasKey ("bestKnockout"));
+	}
+}
