@@ -1,0 +1,43 @@
+using Xunit;
+
+/// <summary>Job 11: the commentary bubble in each mode and when it clears.</summary>
+public class CommentaryTests : GameTest
+{
+	[Fact]
+	public void StreakBubbleClearsTwoSecondsAfterTheLastMessage ()
+	{
+		Run ("click GameManager startGame 0", "shoot 1 0 60 10", "hit frontRim1");
+		Score (1);
+		Run ("wait 2.1", "shoot 1 0 60 10", "hit frontRim1");
+		Score (1);
+		Assert.Equal ("NICE SHOT!", Text ("commentary"));
+		Run ("wait 1", "shoot 1 0 60 10");
+		Score (1, "hoopTriggerBack");
+		Assert.Equal ("SWISH! +1XP", Text ("commentary"));
+		Run ("wait 1.5");
+		Assert.Equal ("SWISH! +1XP", Text ("commentary"));
+		Run ("wait 0.6");
+		Assert.Equal ("", Text ("commentary"));
+	}
+
+	[Fact]
+	public void TimedSwishShowsItsPointsAndAMissClearsTheBubble ()
+	{
+		Run ("click GameManager startGame 1", "shoot 1 0 60 10", "hit frontRim1");
+		Score (1);
+		Swish ();
+		Assert.Equal ("SWISH! +2", Text ("commentary"));
+		Run ("shoot 1 0 60 10");
+		Miss ();
+		Assert.Equal ("", Text ("commentary"));
+	}
+
+	[Fact]
+	public void UnpauseClearsTheBubbleInStreak ()
+	{
+		Run ("click GameManager startGame 0");
+		Swish ();
+		Run ("click GameManager pauseGame", "click GameManager unpauseGame");
+		Assert.Equal ("", Text ("commentary"));
+	}
+}
