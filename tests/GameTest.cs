@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
 		ObscuredPrefs.DeleteAll ();
 		Console.SetOut (printed);
 		Scene.Build ();
+		Run ();
 	}
 
 	public void Dispose ()
@@ -38,13 +39,14 @@ public abstract class GameTest : IDisposable
 		Scene.Build ();
 	}
 
-	/// <summary>Runs host commands and returns what they printed.</summary>
+	/// <summary>Runs host commands and returns what was printed since the last call.</summary>
 	protected string Run (params string[] lines)
 	{
-		printed.GetStringBuilder ().Clear ();
 		foreach (var line in lines)
 			Commands.Run (line);
-		return printed.ToString ();
+		var output = printed.ToString ();
+		printed.GetStringBuilder ().Clear ();
+		return output;
 	}
 
 	protected static T Get<T> () where T : Component { return Scene.Get<T> (); }
