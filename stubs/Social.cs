@@ -1,6 +1,6 @@
 // Stand-in for the sign-in and leaderboards service (the platform's games service behind Social):
 // not the service. The local user signs in at once; reported scores and achievements are kept here,
-// and ShowLeaderboardUI prints them.
+// printed as they come, and ShowLeaderboardUI prints the scores again.
 using System;
 using System.Collections.Generic;
 
@@ -15,13 +15,16 @@ namespace UnityEngine
 		public static void ReportScore (long score, string board, Action<bool> callback)
 		{
 			scores.Add (new KeyValuePair<string, long> (board, score));
+			Debug.Log ("score " + score + " posted to " + board);
 			callback (true);
 		}
 
 		public static void ReportProgress (string achievementID, double progress, Action<bool> callback)
 		{
-			if (progress >= 100.0 && !achievements.Contains (achievementID))
+			if (progress >= 100.0 && !achievements.Contains (achievementID)) {
 				achievements.Add (achievementID);
+				Debug.Log ("achievement " + achievementID + " unlocked");
+			}
 			callback (true);
 		}
 
