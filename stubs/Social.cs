@@ -38,12 +38,10 @@ namespace UnityEngine
 
 	public class LocalUser
 	{
-		public bool authenticated;
 		public string userName = "Player";
 
 		public void Authenticate (Action<bool> callback)
 		{
-			authenticated = true;
 			callback (true);
 		}
 	}

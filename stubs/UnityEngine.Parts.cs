@@ -63,7 +63,7 @@ namespace UnityEngine
 	public static class Random
 	{
 		static readonly System.Random random = new System.Random ();
-		/// <summary>min inclusive, max inclusive, as the engine's float version.</summary>
+		/// <summary>A value from min to max.</summary>
 		public static float Range (float min, float max) { return min + (float)random.NextDouble () * (max - min); }
 		/// <summary>min inclusive, max exclusive, as the engine's int version.</summary>
 		public static int Range (int min, int max) { return random.Next (min, max); }
