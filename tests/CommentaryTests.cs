@@ -6,10 +6,10 @@ public class CommentaryTests : GameTest
 	[Fact]
 	public void StreakBubbleClearsTwoSecondsAfterTheLastMessage ()
 	{
-		Run ("click GameManager startGame 0", "shoot 1 0 60 10", "hit frontRim1");
-		Score (1);
-		Run ("wait 2.1", "shoot 1 0 60 10", "hit frontRim1");
-		Score (1);
+		Run ("click GameManager startGame 0");
+		Basket ();
+		Run ("wait 2.1");
+		Basket ();
 		Assert.Equal ("NICE SHOT!", Text ("commentary"));
 		Run ("wait 1", "shoot 1 0 60 10");
 		Score (1, "hoopTriggerBack");
@@ -23,8 +23,8 @@ public class CommentaryTests : GameTest
 	[Fact]
 	public void TimedSwishShowsItsPointsAndAMissClearsTheBubble ()
 	{
-		Run ("click GameManager startGame 1", "shoot 1 0 60 10", "hit frontRim1");
-		Score (1);
+		Run ("click GameManager startGame 1");
+		Basket ();
 		Swish ();
 		Assert.Equal ("SWISH! +2", Text ("commentary"));
 		Run ("shoot 1 0 60 10");

@@ -62,6 +62,12 @@ public abstract class GameTest : IDisposable
 	/// <summary>A swish by player 1 from x = 0 into hoop 1.</summary>
 	protected string Swish () { return Run ("shoot 1 0 60 10") + Score (1, "hoopTriggerBack"); }
 
+	/// <summary>A basket off the front rim, by the player into the hoop that player faces.</summary>
+	protected string Basket (int player = 1)
+	{
+		return Run ("shoot " + player + " 0 60 10", "hit frontRim" + player) + Score (player);
+	}
+
 	/// <summary>A miss: the live ball falls below the rim.</summary>
 	protected string Miss () { return Run ("ball 3 2 0 -1"); }
 }

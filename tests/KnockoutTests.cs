@@ -10,11 +10,6 @@ public class KnockoutTests : GameTest
 		Get<Clock> ().seconds = 5f;
 	}
 
-	string Basket (int player)
-	{
-		return Run ("shoot " + player + " 0 60 10", "hit frontRim" + player) + Score (player);
-	}
-
 	void Periods (int count)
 	{
 		for (int i = 0; i < count; i++)

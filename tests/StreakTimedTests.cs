@@ -5,12 +5,6 @@ using Xunit;
 /// <summary>Jobs 3, 4 and 9: streak and timed games played to their end, and what the end shows.</summary>
 public class StreakTimedTests : GameTest
 {
-	/// <summary>A basket off the front rim, by player 1 into hoop 1.</summary>
-	string Basket ()
-	{
-		return Run ("shoot 1 0 60 10", "hit frontRim1") + Score (1);
-	}
-
 	[Fact]
 	public void StreakEndsOnAMissOnceTheBallIsBack ()
 	{
