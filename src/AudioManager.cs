@@ -108,8 +108,9 @@ public class AudioManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Cancels a running fade and restores the level. With effects off the volume stays 0, so a
-    /// reset or new quarter does not bring the crowd back.
+    /// Cancels a running fade, restores the level and plays the crowd again if the fade stopped
+    /// it. With effects off the volume stays 0, so a reset or new quarter does not bring the crowd
+    /// back.
     /// </summary>
     void ResetCrowd () {
         if (!PlayerPrefs.HasKey("SFXOff")) {
@@ -117,6 +118,8 @@ public class AudioManager : MonoBehaviour {
             fadeValue = 0.5f;
             currentTime = 0f;
             isFading = false;
+            if (!largeCrowd.isPlaying)
+                largeCrowd.Play();
         } else {
             largeCrowd.volume = 0f;
         }

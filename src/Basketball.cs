@@ -154,6 +154,7 @@ public class Basketball : MonoBehaviour {
                     ballSprite.color = new Color(0.702f, 0.919f, 0.324f, fadeValue);
             } else {
                 destroyBasketball();
+                return;
             }
         }
 

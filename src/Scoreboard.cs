@@ -1752,6 +1752,8 @@ public class Scoreboard : MonoBehaviour
           careerFGM += P1FGM;
           careerFGA = PlayerPrefs.GetFloat("careerShotAttempts");
           careerFGA += P1FGA;
+          careerWins = PlayerPrefs.GetInt("careerWins");
+          careerLosses = PlayerPrefs.GetInt("careerLosses");
 
           if ( gameManager.gameMode == GameManager.GameMode.knockout )
           {
@@ -1860,6 +1862,8 @@ public class Scoreboard : MonoBehaviour
           careerFGM += P2FGM;
           careerFGA = PlayerPrefs.GetFloat("careerShotAttempts");
           careerFGA += P2FGA;
+          careerWins = PlayerPrefs.GetInt("careerWins");
+          careerLosses = PlayerPrefs.GetInt("careerLosses");
 
           if ( gameManager.gameMode == GameManager.GameMode.knockout )
           {

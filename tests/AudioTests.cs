@@ -57,6 +57,15 @@ public class AudioTests : GameTest
 	}
 
 	[Fact]
+	public void CrowdPlaysAgainInTheNextPeriodAfterItsFade ()
+	{
+		Get<Clock> ().seconds = 5f;
+		Run ("click GameManager startGame 2", "wait 11.1");
+		Assert.False (Get<AudioManager> ().largeCrowd.isPlaying);
+		Assert.Contains ("play largeCrowd", Run ("click GameManager nextQuarter"));
+	}
+
+	[Fact]
 	public void ResetStopsTheFade ()
 	{
 		var crowd = Get<AudioManager> ().largeCrowd;

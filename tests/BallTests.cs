@@ -45,6 +45,15 @@ public class BallTests : GameTest
 	}
 
 	[Fact]
+	public void ReusedBallStartsWithoutTheHeightOfItsLastShot ()
+	{
+		Run ("click GameManager startGame 1", "shoot 1 0 60 10", "ball 0 4 0 -1", "hit ground ground 8", "wait 3.1", "shoot 1 0 60 10");
+		Assert.True (Get<Basketballs> ().basketballs[0].activeSelf);
+		Run ("ball 0 3 0 -1", "hit P1HoopTrigger1", "hit P1HoopTrigger2 hoopTriggerBottom");
+		Assert.Equal ("0", Text ("P2ScoreText"));
+	}
+
+	[Fact]
 	public void BankNeedsTheBoardWithoutTheRim ()
 	{
 		Run ("click GameManager startGame 0", "shoot 1 0 60 10", "hit backBoard1");

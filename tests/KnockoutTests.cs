@@ -64,6 +64,21 @@ public class KnockoutTests : GameTest
 	}
 
 	[Fact]
+	public void CareerWinsAndLossesAreBothKeptAcrossLaunches ()
+	{
+		Run ("click GameManager startGame 2");
+		Basket (1);
+		Run ("wait 5");
+		Periods (3);
+		Relaunch ();
+		Get<Clock> ().seconds = 5f;
+		Run ("click GameManager startGame 2", "wait 5");
+		Periods (3);
+		Assert.Equal (1, PlayerPrefs.GetInt ("careerWins"));
+		Assert.Equal (1, PlayerPrefs.GetInt ("careerLosses"));
+	}
+
+	[Fact]
 	public void NoXPAgainstAHuman ()
 	{
 		Get<GameManager> ().player2.isAI = false;
