@@ -90,8 +90,11 @@ public static class Commands
 		shooter.shoot (angle, power);
 	}
 
+	/// <summary>Physics moves nothing while the game's time is stopped (paused).</summary>
 	static GameObject LiveBall ()
 	{
+		if (Time.timeScale == 0f)
+			throw new ArgumentException ("time is stopped: the ball does not move while the game is paused");
 		return liveBall ?? throw new ArgumentException ("no ball has been shot");
 	}
 

@@ -96,7 +96,7 @@ public static class Scene
 		Team (teams, "Red", new Color32 (200, 16, 46, 255), new Color32 (255, 255, 255, 255), new Color32 (0, 0, 0, 255));
 		Team (teams, "Blue", new Color32 (0, 45, 98, 255), new Color32 (255, 255, 255, 255), new Color32 (255, 184, 28, 255));
 
-		var cards = Root ("Cards");
+		var cards = menu.cardShop = Child (menu.gameObject, "cardShop");
 		store.moneyball = Card (cards, "MONEYBALL");
 		store.moneyball.itemsToUnlock = new[] { moneyball.gameObject };
 		Card (cards, "10CREDITS");
@@ -118,7 +118,7 @@ public static class Scene
 		gameManager.TeamNameDisplay2.text = "AWAY";
 		scoreboard.horseModeText.text = "LENGTH: HORSE";
 		background.locationText.text = "ARENA";
-		foreach (var hidden in new[] { menu.tutorialScreen, menu.gameOverScreen, menu.nextCredit, gameManager.replayShotButton, gameOverScreen.GetComponent<DelaySetActive> ().delayedObject })
+		foreach (var hidden in new[] { menu.tutorialScreen, menu.gameOverScreen, menu.nextCredit, menu.cardShop, gameManager.replayShotButton, gameOverScreen.GetComponent<DelaySetActive> ().delayedObject })
 			hidden.SetActive (false);
 		foreach (var name in looping)
 			Find (name).GetComponent<AudioSource> ().loop = true;

@@ -1,15 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Records each game from StartGame to EndGame and answers UnityAds' replay requests. A replay is
-/// ready once a recording has stopped since the last start.
+/// Records each game from its reset to EndGame (a new knockout period does not restart it) and
+/// answers UnityAds' replay requests. A replay is ready once a recording has stopped since the last
+/// reset.
 /// </summary>
 public class EveryplayFunctions : MonoBehaviour {
 
 	bool replayReady;
 
 	void OnEnable () {
-		GameManager.StartGame += startRecording;
+		GameManager.ResetGame += startRecording;
 		GameManager.EndGame += stopRecording;
 		Scoreboard.setMetaData += setMetaData;
 		UnityAds.shareReplay += shareReplay;
@@ -19,7 +20,7 @@ public class EveryplayFunctions : MonoBehaviour {
 	}
 
 	void OnDisable () {
-		GameManager.StartGame -= startRecording;
+		GameManager.ResetGame -= startRecording;
 		GameManager.EndGame -= stopRecording;
 		Scoreboard.setMetaData -= setMetaData;
 		UnityAds.shareReplay -= shareReplay;

@@ -112,7 +112,11 @@ public class GameManager : MonoBehaviour {
 		ballsActive = 0;
 		StartGame ();
 		gameStart = true;
-		menu.gameOverScreen.SetActive (false);
+		Time.timeScale = 1f;
+		moveButton.SetActive (true);
+		shotTypeButton.SetActive (true);
+		menu.pauseButton.SetActive (true);
+		hideGameOver ();
 	}
 
 	public void quitGame () {
@@ -121,17 +125,34 @@ public class GameManager : MonoBehaviour {
 		periodEnding = false;
 		myRival.gameObject.SetActive (true);
 		player2.gameObject.SetActive (false);
+		Time.timeScale = 1f;
 		QuitGame ();
-		menu.gameOverScreen.SetActive (false);
+		hideGameOver ();
 	}
 
+	/// <summary>
+	/// The game over screen goes with its nextCredit button and the card shop opened from it.
+	/// </summary>
+	void hideGameOver () {
+		menu.gameOverScreen.SetActive (false);
+		menu.nextCredit.SetActive (false);
+		menu.cardShop.SetActive (false);
+	}
+
+	/// <summary>
+	/// Pausing stops the game's time, so balls in the air, fades and the clock wait too.
+	/// </summary>
 	public void pauseGame () {
 		gameStart = false;
-		Paused ();
+		Time.timeScale = 0f;
+		if (Paused != null) {
+			Paused ();
+		}
 	}
 
 	public void unpauseGame () {
 		gameStart = true;
+		Time.timeScale = 1f;
 		Unpaused ();
 	}
 
@@ -164,14 +185,22 @@ public class GameManager : MonoBehaviour {
 		quarter++;
 		gameStart = true;
 		NextQuarter ();
+		StartGame ();
 	}
 
 	public void unlockCards () {
 		UnlockCards ();
+		menu.gameOverScreen.SetActive (false);
+		menu.nextCredit.SetActive (false);
+		menu.cardShop.SetActive (true);
 	}
 
+	/// <summary>
+	/// MyRival is put back on the court first: Scoreboard.levelUp sends XP only while it is active.
+	/// </summary>
 	public void endGame () {
 		gameStart = false;
+		myRival.gameObject.SetActive (true);
 		EndGame ();
 		menu.gameOver ();
 	}
@@ -197,7 +226,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void shotMissed (int player) {
-		if (gameMode == GameMode.streak) {
+		if (gameMode == GameMode.streak && gameStart) {
 			gameEnding = true;
 			gameStart = false;
 		}

@@ -2,8 +2,9 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
-/// The screens around a game: the tutorial pages, the pause button and the game over screen.
-/// XP and credits earned anywhere are added to the "xpAmount" and "creditAmount" keys.
+/// The screens around a game: the tutorial pages, the pause button, the game over screen and the
+/// card shop. XP and credits earned anywhere are added to the "xpAmount" and "creditAmount" keys;
+/// XP from an ad or a shared replay brings the game over screen back with its next offer.
 /// </summary>
 public class Menu : MonoBehaviour {
 
@@ -16,10 +17,11 @@ public class Menu : MonoBehaviour {
 	public GameObject pauseButton;
 	public GameObject gameOverScreen;
 	public GameObject nextCredit;
+	public GameObject cardShop;
 
 	void OnEnable () {
 		Scoreboard.AddXP += addXP;
-		UnityAds.AddXP += addXP;
+		UnityAds.AddXP += adXP;
 		UnityAds.AddCredit += addCredit;
 		UnityIAP.AddCredit += addCredit;
 		UnityAds.AdWatched += adWatched;
@@ -30,7 +32,7 @@ public class Menu : MonoBehaviour {
 
 	void OnDisable () {
 		Scoreboard.AddXP -= addXP;
-		UnityAds.AddXP -= addXP;
+		UnityAds.AddXP -= adXP;
 		UnityAds.AddCredit -= addCredit;
 		UnityIAP.AddCredit -= addCredit;
 		UnityAds.AdWatched -= adWatched;
@@ -49,6 +51,10 @@ public class Menu : MonoBehaviour {
 		movementTutorialPage.SetActive (true);
 	}
 
+	public void hideTutorial () {
+		tutorialScreen.SetActive (false);
+	}
+
 	public void gameOver () {
 		gameOverScreen.SetActive (true);
 		nextCredit.SetActive (true);
@@ -57,6 +63,11 @@ public class Menu : MonoBehaviour {
 
 	void addXP (int xp) {
 		ObscuredPrefs.SetInt ("xpAmount", ObscuredPrefs.GetInt ("xpAmount") + xp);
+	}
+
+	void adXP (int xp) {
+		addXP (xp);
+		gameOver ();
 	}
 
 	void addCredit (int amount) {

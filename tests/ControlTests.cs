@@ -5,14 +5,27 @@ using Xunit;
 public class ControlTests : GameTest
 {
 	[Fact]
-	public void PauseStopsShotsUntilUnpaused ()
+	public void PauseStopsTimeAndShotsUntilUnpausedAlsoOnTheWinterCourt ()
 	{
-		Run ("click GameManager startGame 0");
-		Swish ();
+		var pool = Get<Basketballs> ().basketballs;
+		Run ("click Background cycleLocation", "click GameManager startGame 0", "shoot 1 0 60 10");
+		Miss ();
 		Run ("click GameManager pauseGame", "wait 3.5", "shoot 1 0 60 10");
-		Assert.All (Get<Basketballs> ().basketballs, b => Assert.False (b.activeSelf));
-		Run ("click GameManager unpauseGame", "shoot 1 0 60 10");
-		Assert.True (Get<Basketballs> ().basketballs[0].activeSelf);
+		Assert.True (pool[0].activeSelf);
+		Assert.False (pool[1].activeSelf);
+		Assert.False (Find ("gameOverScreen").activeSelf);
+		Run ("click GameManager unpauseGame", "wait 3.1");
+		Assert.False (pool[0].activeSelf);
+		Assert.True (Find ("gameOverScreen").activeSelf);
+	}
+
+	[Fact]
+	public void BallMissedAfterQuittingDoesNotEndAGame ()
+	{
+		Run ("click GameManager startGame 0", "shoot 1 0 60 10", "click GameManager quitGame");
+		Miss ();
+		Run ("wait 4.1");
+		Assert.False (Find ("gameOverScreen").activeSelf);
 	}
 
 	[Fact]

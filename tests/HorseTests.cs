@@ -1,3 +1,4 @@
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
@@ -107,6 +108,8 @@ public class HorseTests : GameTest
 		Assert.Equal ("RSE", Text ("P2ScoreText"));
 		Run ("wait 3.1");
 		Assert.True (Find ("gameOverScreen").activeSelf);
+		Assert.Equal ("+10", Text ("earnedXPText"));
+		Assert.Equal (10, ObscuredPrefs.GetInt ("xpAmount"));
 	}
 
 	[Fact]

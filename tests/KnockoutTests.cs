@@ -54,6 +54,15 @@ public class KnockoutTests : GameTest
 	}
 
 	[Fact]
+	public void BasketInTheNextPeriodIsNoBuzzerBeater ()
+	{
+		Run ("click GameManager startGame 2", "wait 5", "click GameManager nextQuarter");
+		var printed = Basket (1);
+		Assert.DoesNotContain ("Buzzer beater", printed);
+		Assert.DoesNotContain ("cheer", printed);
+	}
+
+	[Fact]
 	public void TieIsALossAndTheMoneyballRaisesTheLeastXP ()
 	{
 		ObscuredPrefs.SetInt ("MyRivalBELMEVOBasketballMoneyball", 1);

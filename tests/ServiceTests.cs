@@ -66,6 +66,10 @@ public class ServiceTests : GameTest
 		Run ("click UnityAds adButtonPressed");
 		Assert.False (Find ("watchAdButton").activeSelf);
 		Assert.False (Find ("tableSign").activeSelf);
+		Assert.False (Find ("gameOverScreen").activeSelf || Find ("nextCredit").activeSelf);
+		Assert.True (Find ("cardShop").activeSelf);
+		Run ("click GameManager quitGame");
+		Assert.False (Find ("cardShop").activeSelf);
 	}
 
 	[Fact]
@@ -73,13 +77,15 @@ public class ServiceTests : GameTest
 	{
 		PlayerPrefs.SetString ("creditRewarded", MinutesAgo (10));
 		PlayerPrefs.SetString ("adShown", MinutesAgo (10));
+		ObscuredPrefs.SetInt ("creditAmount", 1);
 		StreakOfOne ();
 		Assert.Equal ("WATCH  AD  FOR  15  XP", Text ("watchAdText"));
 		int xp = ObscuredPrefs.GetInt ("xpAmount");
 		Run ("click UnityAds adButtonPressed");
 		Assert.Equal (xp + 15, ObscuredPrefs.GetInt ("xpAmount"));
-		Assert.False (Find ("gameOverScreen").activeSelf);
-		Assert.Equal (0, ObscuredPrefs.GetInt ("creditAmount"));
+		Assert.True (Find ("gameOverScreen").activeSelf);
+		Assert.Equal ("YOU  EARNED  15  XP!  TAP  TO  VISIT  THE  CARD  SHOP", Text ("watchAdText"));
+		Assert.Equal (1, ObscuredPrefs.GetInt ("creditAmount"));
 	}
 
 	[Fact]
@@ -92,6 +98,7 @@ public class ServiceTests : GameTest
 		Assert.Contains ("replay 1 shared", Run ("click UnityAds adButtonPressed"));
 		Assert.Equal (xp + 15, ObscuredPrefs.GetInt ("xpAmount"));
 		Assert.Equal ("REPLAY  SHARED!  VIEW  MORE  REPLAYS  FROM  THE  COMMUNITY!", Text ("watchAdText"));
+		Assert.True (Find ("gameOverScreen").activeSelf && Find ("watchAdButton").activeSelf);
 		Assert.Equal ("Streak Mode", Everyplay.metadata["mode"]);
 		Assert.Contains ("replays opened", Run ("click UnityAds adButtonPressed"));
 		Assert.True (Find ("gameOverScreen").activeSelf);
@@ -102,7 +109,7 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void CardPurchaseIsAnsweredUnpaidAndLeavesTheMoneyballLocked ()
 	{
-		var printed = Run ("click CardObject buyCard");
+		var printed = Run ("click GameManager unlockCards", "click CardObject buyCard");
 		Assert.Contains ("Purchase failed: PaymentDeclined", printed);
 		Assert.False (ObscuredPrefs.HasKey ("MyRivalBasketballMoneyball"));
 		Assert.False (Find ("Moneyball").activeSelf);

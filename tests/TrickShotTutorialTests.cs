@@ -27,6 +27,11 @@ public class TrickShotTutorialTests : GameTest
 		Assert.Equal ("14", Text ("scoreText"));
 		Assert.Equal ("+2", Text ("earnedXPText"));
 		Assert.Equal (14, ObscuredPrefs.GetInt ("bestTrickShot"));
+		Assert.True (Find ("nextCredit").activeSelf);
+		Run ("click GameManager startGame 0");
+		var manager = Get<GameManager> ();
+		Assert.True (manager.moveButton.activeSelf && manager.shotTypeButton.activeSelf && Find ("pauseButton").activeSelf);
+		Assert.False (Find ("nextCredit").activeSelf);
 	}
 
 	[Fact]
@@ -75,6 +80,8 @@ public class TrickShotTutorialTests : GameTest
 		Assert.Contains ("Tutorial step 1", printed);
 		Assert.False (Get<GameManager> ().myRival.freeAim);
 		Assert.True (Find ("tutorialScreen").activeSelf && Find ("tutorialPage").activeSelf);
+		Run ("click Menu hideTutorial");
+		Assert.False (Find ("tutorialScreen").activeSelf);
 		printed = Run ("shoot 1 0 60 10") + Score (2);
 		Assert.Contains ("Tutorial step 2", printed);
 		Assert.True (Find ("movementTutorialPage").activeSelf);
