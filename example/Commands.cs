@@ -43,15 +43,28 @@ public static class Commands
 			Hit (words[1], words.Length > 2 ? words[2] : words[1], words.Length > 3 ? Number (words[3]) : 0f);
 			break;
 		case "wait":
-			for (float left = Number (words[1]); left > 0.0001f; left -= 0.05f)
+			for (float left = Number (words[1]); left > 0.0001f; left -= 0.05f) {
 				Engine.Frame (Math.Min (left, 0.05f));
+				Track (true);
+			}
 			break;
 		default:
 			throw new ArgumentException ("unknown command " + words[0]);
 		}
+		Track (false);
+	}
+
+	/// <summary>
+	/// A ball newly in play becomes the live ball; one shot while time passes (by the AI) is announced.
+	/// </summary>
+	static void Track (bool announce)
+	{
 		foreach (var ball in Scene.Get<Basketballs> ().basketballs) {
-			if (ball.activeSelf && !ballsInPlay.Contains (ball))
+			if (ball.activeSelf && !ballsInPlay.Contains (ball)) {
 				liveBall = ball;
+				if (announce)
+					Console.WriteLine ("player " + ball.GetComponent<Basketball> ().player + " shoots");
+			}
 			if (ball.activeSelf)
 				ballsInPlay.Add (ball);
 			else

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// One of the two shooters. A shot takes the first free ball of the pool and sends it from where
-/// the player stands toward the net the player faces: P1Net for player 1, P2Net for player 2.
+/// the player stands toward the net the player faces: P1Net for player 1, P2Net for player 2. An AI
+/// player plays knockout by itself, with one ball of its own in play at a time.
 /// </summary>
 public class Player : MonoBehaviour {
 
@@ -17,6 +18,24 @@ public class Player : MonoBehaviour {
 	float lastPower;
 	bool lastBounce;
 	Vector3 lastPosition;
+	float idleTime;
+
+	/// <summary>
+	/// The AI shoots once it has had no ball of its own in play for 2 s.
+	/// </summary>
+	void Update () {
+		if (isAI && gameManager.gameStart && gameManager.gameMode == GameManager.GameMode.knockout) {
+			if (basketballs.basketballs.Exists (b => b.activeSelf && b.GetComponent<Basketball> ().player == player)) {
+				idleTime = 0f;
+			} else {
+				idleTime += Time.deltaTime;
+				if (idleTime >= 2f) {
+					idleTime = 0f;
+					shoot (Random.Range (50f, 60f), Random.Range (9f, 11f));
+				}
+			}
+		}
+	}
 
 	/// <summary>
 	/// angle is in degrees above the ground; power is the speed the ball leaves with.

@@ -58,6 +58,7 @@ namespace UnityEngine
 		public static float Abs (float value) { return Math.Abs (value); }
 		public static float Sin (float radians) { return (float)Math.Sin (radians); }
 		public static float Cos (float radians) { return (float)Math.Cos (radians); }
+		public static int CeilToInt (float value) { return (int)Math.Ceiling (value); }
 	}
 
 	public static class Random

@@ -79,6 +79,21 @@ public class StreakTimedTests : GameTest
 	}
 
 	[Fact]
+	public void ClockShowsTheSecondsLeftAndSoundsTheLastFiveAndTheBuzzer ()
+	{
+		Get<Clock> ().seconds = 7f;
+		Run ("click GameManager startGame 1");
+		Assert.Equal ("7", Text ("clockText"));
+		Assert.DoesNotContain ("countdownSFX", Run ("wait 1.9"));
+		Assert.Equal ("6", Text ("clockText"));
+		Assert.Contains ("play countdownSFX", Run ("wait 0.15"));
+		Assert.DoesNotContain ("buzzerSFX", Run ("wait 4.8"));
+		Assert.Equal ("1", Text ("clockText"));
+		Assert.Contains ("play buzzerSFX", Run ("wait 0.2"));
+		Assert.Equal ("0", Text ("clockText"));
+	}
+
+	[Fact]
 	public void TimedFireDoublesABasketAndTheBuzzerMakesItThree ()
 	{
 		Get<Clock> ().seconds = 5f;
