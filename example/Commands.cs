@@ -8,7 +8,9 @@ using UnityEngine;
 /// <summary>
 /// Host input, one command a line, doing the engine's part: taps on buttons, a player's drag and
 /// release, and the physics of the live ball (the ball shot last).
-///   click &lt;Class&gt; &lt;method&gt; [arg]    a button; arg is a number, a word or an object's name
+///   click &lt;Class&gt; &lt;method&gt; [arg]    a button; arg is a number, a word or an object's name; for a
+///                                   method without a parameter, the name of the object clicked
+///   relaunch                         the game is quit and launched again, its prefs kept
 ///   shoot &lt;player&gt; &lt;x&gt; &lt;angle&gt; &lt;power&gt; the player dragged to x and released
 ///   ball &lt;x&gt; &lt;y&gt; &lt;vx&gt; &lt;vy&gt;          the live ball moved, for one frame
 ///   hit &lt;tag&gt; [name] [speed]        the live ball touched something: a hoop trigger, or else a collision
@@ -32,6 +34,10 @@ public static class Commands
 		switch (words[0]) {
 		case "click":
 			Click (words[1], words[2], words.Length > 3 ? words[3] : null);
+			break;
+		case "relaunch":
+			Engine.Unload ();
+			Scene.Build ();
 			break;
 		case "shoot":
 			Shoot (int.Parse (words[1]), Number (words[2]), Number (words[3]), Number (words[4]));
@@ -80,10 +86,11 @@ public static class Commands
 	static void Click (string typeName, string methodName, string argument)
 	{
 		var type = typeof (GameManager).Assembly.GetType (typeName) ?? throw new ArgumentException ("no class " + typeName);
-		var target = Engine.Objects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent (type)).FirstOrDefault (c => c != null)
-			?? throw new ArgumentException ("no " + typeName + " on screen");
 		var method = type.GetMethod (methodName) ?? throw new ArgumentException ("no button " + typeName + "." + methodName);
 		var parameters = method.GetParameters ();
+		string objectName = parameters.Length == 0 ? argument : null;
+		var target = Engine.Objects.Where (o => o.activeInHierarchy && (objectName == null || o.name == objectName)).Select (o => o.GetComponent (type)).FirstOrDefault (c => c != null)
+			?? throw new ArgumentException ("no " + typeName + " " + objectName + " on screen");
 		object[] arguments = null;
 		if (parameters.Length == 1) {
 			var parameter = parameters[0].ParameterType;

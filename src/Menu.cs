@@ -3,8 +3,9 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// The screens around a game: the tutorial pages, the pause button, the game over screen and the
-/// card shop. XP and credits earned anywhere are added to the "xpAmount" and "creditAmount" keys;
-/// XP from an ad or a shared replay brings the game over screen back with its next offer.
+/// card shop. XP and credits earned anywhere are added to the "xpAmount" and "creditAmount" keys,
+/// with their sound and a log line of the new total; XP from an ad or a shared replay brings the
+/// game over screen back with its next offer.
 /// </summary>
 public class Menu : MonoBehaviour {
 
@@ -18,6 +19,7 @@ public class Menu : MonoBehaviour {
 	public GameObject gameOverScreen;
 	public GameObject nextCredit;
 	public GameObject cardShop;
+	public AudioManager audioManager;
 
 	void OnEnable () {
 		Scoreboard.AddXP += addXP;
@@ -63,6 +65,8 @@ public class Menu : MonoBehaviour {
 
 	void addXP (int xp) {
 		ObscuredPrefs.SetInt ("xpAmount", ObscuredPrefs.GetInt ("xpAmount") + xp);
+		audioManager.xpSFX.Play ();
+		Debug.Log ("XP: " + ObscuredPrefs.GetInt ("xpAmount"));
 	}
 
 	void adXP (int xp) {
@@ -72,6 +76,8 @@ public class Menu : MonoBehaviour {
 
 	void addCredit (int amount) {
 		ObscuredPrefs.SetInt ("creditAmount", ObscuredPrefs.GetInt ("creditAmount") + amount);
+		audioManager.creditSFX.Play ();
+		Debug.Log ("Credits: " + ObscuredPrefs.GetInt ("creditAmount"));
 	}
 
 	void adWatched () {

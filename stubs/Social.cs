@@ -1,6 +1,7 @@
 // Stand-in for the sign-in and leaderboards service (the platform's games service behind Social):
-// not the service. The local user signs in at once; reported scores and achievements are kept here,
-// printed as they come, and ShowLeaderboardUI prints the scores again.
+// not the service. The local user signs in at once; once signed in, reported scores and achievements
+// are kept here, printed as they come, and ShowLeaderboardUI prints the scores again. Before, they are
+// refused (the callback answers false) and nothing is kept.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +15,11 @@ namespace UnityEngine
 
 		public static void ReportScore (long score, string board, Action<bool> callback)
 		{
+			if (!localUser.authenticated) {
+				Debug.Log ("score " + score + " to " + board + " refused: not signed in");
+				callback (false);
+				return;
+			}
 			scores.Add (new KeyValuePair<string, long> (board, score));
 			Debug.Log ("score " + score + " posted to " + board);
 			callback (true);
@@ -21,6 +27,11 @@ namespace UnityEngine
 
 		public static void ReportProgress (string achievementID, double progress, Action<bool> callback)
 		{
+			if (!localUser.authenticated) {
+				Debug.Log ("achievement " + achievementID + " refused: not signed in");
+				callback (false);
+				return;
+			}
 			if (progress >= 100.0 && !achievements.Contains (achievementID)) {
 				achievements.Add (achievementID);
 				Debug.Log ("achievement " + achievementID + " unlocked");
@@ -39,9 +50,11 @@ namespace UnityEngine
 	public class LocalUser
 	{
 		public string userName = "Player";
+		public bool authenticated;
 
 		public void Authenticate (Action<bool> callback)
 		{
+			authenticated = true;
 			callback (true);
 		}
 	}

@@ -21,6 +21,9 @@ public abstract class GameTest : IDisposable
 	{
 		PlayerPrefs.DeleteAll ();
 		ObscuredPrefs.DeleteAll ();
+		Social.localUser.authenticated = false;
+		Social.scores.Clear ();
+		Social.achievements.Clear ();
 		Console.SetOut (printed);
 		Scene.Build ();
 		Run ();
@@ -35,8 +38,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>Quits and launches again: the scene is built anew, the prefs are kept.</summary>
 	protected static void Relaunch ()
 	{
-		Engine.Unload ();
-		Scene.Build ();
+		Commands.Run ("relaunch");
 	}
 
 	/// <summary>Runs host commands and returns what was printed since the last call.</summary>

@@ -10,7 +10,6 @@ public class ServiceTests : GameTest
 {
 	public ServiceTests ()
 	{
-		Social.scores.Clear ();
 		Everyplay.metadata.Clear ();
 	}
 
@@ -33,8 +32,13 @@ public class ServiceTests : GameTest
 	public void SignInPostsTheKeptBestsOnceAndLaterBestsAtOnce ()
 	{
 		StreakOfOne ();
-		Assert.Empty (Social.scores);
 		Assert.Equal (1, ObscuredPrefs.GetInt ("savedBestStreak"));
+		Run ("click GameManager startGame 0");
+		Swish ();
+		Run ("wait 3.1", "shoot 1 0 60 10");
+		Miss ();
+		Assert.Contains ("score 1 to LEADERBOARD_STREAK_ID refused: not signed in", Run ("wait 3.1"));
+		Assert.Empty (Social.scores);
 		Run ("click GooglePlayFunctions signIn");
 		Assert.True (PlayerPrefs.HasKey ("signedin"));
 		Assert.Equal (new[] { new System.Collections.Generic.KeyValuePair<string, long> ("LEADERBOARD_STREAK_ID", 1) }, Social.scores);
@@ -59,6 +63,8 @@ public class ServiceTests : GameTest
 		Assert.Equal ("WATCH  AD  FOR  1  CREDIT", Text ("watchAdText"));
 		var printed = Run ("click UnityAds adButtonPressed");
 		Assert.Contains ("ad rewardedVideo", printed);
+		Assert.Contains ("play creditSFX", printed);
+		Assert.Contains ("Credits: 1", printed);
 		Assert.Equal ("YOU  EARNED  1  CREDIT!  TAP  TO  VISIT  THE  CARD  SHOP", Text ("watchAdText"));
 		Assert.Equal (1, ObscuredPrefs.GetInt ("creditAmount"));
 		Assert.True (PlayerPrefs.HasKey ("creditRewarded") && PlayerPrefs.HasKey ("adShown"));

@@ -62,7 +62,7 @@ public class StreakTimedTests : GameTest
 	public void TimedEndsWhenTheClockRunsOutAndTheLastBallIsBack ()
 	{
 		Get<Clock> ().seconds = 5f;
-		Run ("click GameManager startGame 1");
+		Run ("click GooglePlayFunctions signIn", "click GameManager startGame 1");
 		Basket ();
 		Run ("shoot 1 0 60 10", "wait 5", "hit frontRim1");
 		Assert.False (Get<GameManager> ().gameStart);

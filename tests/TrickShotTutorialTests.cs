@@ -64,7 +64,7 @@ public class TrickShotTutorialTests : GameTest
 	[Fact]
 	public void WallAndBounceMultiplyTheShot ()
 	{
-		Run ("click GameManager startGame 4", "click Player changeShotType", "shoot 1 -3 60 10", "hit wall", "hit ground ground 3", "ball 0 4 0 1");
+		Run ("click GooglePlayFunctions signIn", "click GameManager startGame 4", "click Player changeShotType", "shoot 1 -3 60 10", "hit wall", "hit ground ground 3", "ball 0 4 0 1");
 		Score (1);
 		// 3 far, 3 swish and 2 from beyond 8.5, then twice off the ground and five times off the wall.
 		Assert.Equal ("80", Text ("P2ScoreText"));
@@ -74,7 +74,7 @@ public class TrickShotTutorialTests : GameTest
 	[Fact]
 	public void TutorialStepsFollowItsBaskets ()
 	{
-		Run ("click GameManager startGame 5");
+		Run ("click GooglePlayFunctions signIn", "click GameManager startGame 5");
 		Assert.True (Get<GameManager> ().myRival.freeAim);
 		var printed = Run ("shoot 1 0 60 10") + Score (2);
 		Assert.Contains ("Tutorial step 1", printed);
