@@ -190,8 +190,7 @@ public class GameManager : MonoBehaviour {
 
 	public void unlockCards () {
 		UnlockCards ();
-		menu.gameOverScreen.SetActive (false);
-		menu.nextCredit.SetActive (false);
+		hideGameOver ();
 		menu.cardShop.SetActive (true);
 	}
 
