@@ -43,6 +43,7 @@ public class GameManager : MonoBehaviour {
 	Player lastShooter;
 	bool gameEnding;
 	bool periodEnding;
+	bool gameStartBeforePause;
 	int quarter;
 
 	void OnEnable () {
@@ -143,6 +144,7 @@ public class GameManager : MonoBehaviour {
 	/// Pausing stops the game's time, so balls in the air, fades and the clock wait too.
 	/// </summary>
 	public void pauseGame () {
+		gameStartBeforePause = gameStart;
 		gameStart = false;
 		Time.timeScale = 0f;
 		if (Paused != null) {
@@ -151,7 +153,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void unpauseGame () {
-		gameStart = true;
+		gameStart = gameStartBeforePause;
 		Time.timeScale = 1f;
 		Unpaused ();
 	}

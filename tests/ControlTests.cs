@@ -14,7 +14,9 @@ public class ControlTests : GameTest
 		Assert.True (pool[0].activeSelf);
 		Assert.False (pool[1].activeSelf);
 		Assert.False (Find ("gameOverScreen").activeSelf);
-		Run ("click GameManager unpauseGame", "wait 3.1");
+		Run ("click GameManager unpauseGame", "shoot 1 0 60 10");
+		Assert.False (pool[1].activeSelf);
+		Run ("wait 3.1");
 		Assert.False (pool[0].activeSelf);
 		Assert.True (Find ("gameOverScreen").activeSelf);
 	}
