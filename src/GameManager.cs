@@ -144,7 +144,9 @@ public class GameManager : MonoBehaviour {
 	/// Pausing stops the game's time, so balls in the air, fades and the clock wait too.
 	/// </summary>
 	public void pauseGame () {
-		gameStartBeforePause = gameStart;
+		if (Time.timeScale > 0f) {
+			gameStartBeforePause = gameStart;
+		}
 		gameStart = false;
 		Time.timeScale = 0f;
 		if (Paused != null) {

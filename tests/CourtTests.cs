@@ -42,7 +42,7 @@ public class CourtTests : GameTest
 		Assert.True (light.activeSelf);
 		Run ("click GameManager nextQuarter");
 		Assert.False (light.activeSelf);
-		Run ("click GameManager pauseGame");
+		Run ("click GameManager pauseGame", "click GameManager pauseGame");
 		Assert.False (sign.activeSelf);
 		Run ("click GameManager unpauseGame", "wait 5");
 		Assert.True (sign.activeSelf && light.activeSelf);
