@@ -108,11 +108,12 @@ public class AudioManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Cancels a running fade, restores the level and plays the crowd again if the fade stopped
-    /// it. With effects off the volume stays 0, so a reset or new quarter does not bring the crowd
-    /// back.
+    /// Cancels a waiting or running fade, restores the level and plays the crowd again if the fade
+    /// stopped it. With effects off the volume stays 0, so a reset or new quarter does not bring the
+    /// crowd back.
     /// </summary>
     void ResetCrowd () {
+        StopAllCoroutines();
         if (!PlayerPrefs.HasKey("SFXOff")) {
             largeCrowd.volume = 0.5f;
             fadeValue = 0.5f;

@@ -261,9 +261,9 @@ public class Basketball : MonoBehaviour {
                         hoop1Trigger1 = false;
                     }
                     // normal banks
-                    if (hitBackBoard1 && !hitRim1) {
+                    if (hoop1Trigger1 && hitBackBoard1 && !hitRim1) {
                         bank1 = true;
-                    } else if (hitBackBoard2 && !hitRim2) {
+                    } else if (hoop2Trigger1 && hitBackBoard2 && !hitRim2) {
                         bank2 = true;
                     }
                 }

@@ -627,7 +627,8 @@ public class Commentary : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Game start resets all state, including the record ball count and the pending-clear counter.
+	/// Game start resets all state, including the record ball count, the pending clears and their
+	/// counter.
 	/// </summary>
 	void resetBubble () {
 		commentary.text = string.Empty;
@@ -641,6 +642,7 @@ public class Commentary : MonoBehaviour {
 		retryingShot = false;
 		highScoreBall = 0;
 		clockExpired = false;
+		StopAllCoroutines ();
 		waitingToDestroy = 0;
 
 		// Horse opens with a free shot for the side myRival plays.
@@ -668,6 +670,7 @@ public class Commentary : MonoBehaviour {
 			provingShot = false;
 			retryingShot = false;
 			clockExpired = false;
+			StopAllCoroutines ();
 			waitingToDestroy = 0;
 		}
 	}
@@ -687,6 +690,7 @@ public class Commentary : MonoBehaviour {
 		retryingShot = false;
 		highScoreBall = 0;
 		clockExpired = false;
+		StopAllCoroutines ();
 		waitingToDestroy = 0;
 	}
 

@@ -193,10 +193,14 @@ public class UnityAds : MonoBehaviour
 				}
 			case ShowResult.Skipped:
 				{
+					gameManager.menu.gameOverScreen.SetActive (true);
+					gameManager.menu.nextCredit.SetActive (true);
 					break;
 				}
 			case ShowResult.Failed:
 				{
+					gameManager.menu.gameOverScreen.SetActive (true);
+					gameManager.menu.nextCredit.SetActive (true);
 					break;
 				}
 		}

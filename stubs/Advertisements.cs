@@ -1,5 +1,6 @@
 // Stand-in for the ad service (UnityEngine.Advertisements): not the service. A rewarded video is
-// always ready, and showing one prints its placement and reports it watched to the end.
+// always ready, and showing one prints its placement and reports it watched to the end, or the
+// result a test sets.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,6 +14,8 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
+		public static ShowResult result = ShowResult.Finished;
+
 		public static bool IsReady () { return true; }
 		public static bool IsReady (string placementId) { return true; }
 
@@ -22,7 +25,7 @@ namespace UnityEngine.Advertisements
 		{
 			Debug.Log ("ad " + placementId);
 			if (options != null && options.resultCallback != null)
-				options.resultCallback (ShowResult.Finished);
+				options.resultCallback (result);
 		}
 	}
 }

@@ -33,11 +33,20 @@ public class CommentaryTests : GameTest
 	}
 
 	[Fact]
-	public void UnpauseClearsTheBubbleInStreak ()
+	public void UnpauseClearsTheBubbleInStreakAndItOrARestartDropsThePendingClears ()
 	{
 		Run ("click GameManager startGame 0");
 		Swish ();
 		Run ("click GameManager pauseGame", "click GameManager unpauseGame");
+		Assert.Equal ("", Text ("commentary"));
+		Run ("wait 3");
+		Basket ();
+		Run ("wait 2.1");
+		Assert.Equal ("", Text ("commentary"));
+		Swish ();
+		Run ("wait 1", "click GameManager resetGame", "wait 3");
+		Swish ();
+		Run ("wait 2.1");
 		Assert.Equal ("", Text ("commentary"));
 	}
 }

@@ -11,6 +11,7 @@ public class ServiceTests : GameTest
 	public ServiceTests ()
 	{
 		Everyplay.metadata.Clear ();
+		UnityEngine.Advertisements.Advertisement.result = UnityEngine.Advertisements.ShowResult.Finished;
 	}
 
 	/// <summary>A streak game of one swish, ended by a miss.</summary>
@@ -92,6 +93,19 @@ public class ServiceTests : GameTest
 		Assert.True (Find ("gameOverScreen").activeSelf);
 		Assert.Equal ("YOU  EARNED  15  XP!  TAP  TO  VISIT  THE  CARD  SHOP", Text ("watchAdText"));
 		Assert.Equal (1, ObscuredPrefs.GetInt ("creditAmount"));
+	}
+
+	[Fact]
+	public void ASkippedXPVideoBringsBackTheGameOverScreen ()
+	{
+		PlayerPrefs.SetString ("creditRewarded", MinutesAgo (10));
+		PlayerPrefs.SetString ("adShown", MinutesAgo (10));
+		StreakOfOne ();
+		UnityEngine.Advertisements.Advertisement.result = UnityEngine.Advertisements.ShowResult.Skipped;
+		int xp = ObscuredPrefs.GetInt ("xpAmount");
+		Run ("click UnityAds adButtonPressed");
+		Assert.True (Find ("gameOverScreen").activeSelf && Find ("nextCredit").activeSelf);
+		Assert.Equal (xp, ObscuredPrefs.GetInt ("xpAmount"));
 	}
 
 	[Fact]
