@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -11,7 +12,7 @@ public class ServiceTests : GameTest
 	public ServiceTests ()
 	{
 		Everyplay.metadata.Clear ();
-		UnityEngine.Advertisements.Advertisement.result = UnityEngine.Advertisements.ShowResult.Finished;
+		Advertisement.result = ShowResult.Finished;
 	}
 
 	/// <summary>A streak game of one swish, ended by a miss.</summary>
@@ -101,7 +102,7 @@ public class ServiceTests : GameTest
 		PlayerPrefs.SetString ("creditRewarded", MinutesAgo (10));
 		PlayerPrefs.SetString ("adShown", MinutesAgo (10));
 		StreakOfOne ();
-		UnityEngine.Advertisements.Advertisement.result = UnityEngine.Advertisements.ShowResult.Skipped;
+		Advertisement.result = ShowResult.Skipped;
 		int xp = ObscuredPrefs.GetInt ("xpAmount");
 		Run ("click UnityAds adButtonPressed");
 		Assert.True (Find ("gameOverScreen").activeSelf && Find ("nextCredit").activeSelf);
