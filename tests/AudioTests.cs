@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 12: music, effects, the crowd and its fade.</summary>
+/// <summary>Music, effects, the crowd and its fade.</summary>
 public class AudioTests : GameTest
 {
 	[Fact]

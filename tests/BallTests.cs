@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 2: the ball pool and how a shot is read from the ball's contacts.</summary>
+/// <summary>The ball pool and how a shot is read from the ball's contacts.</summary>
 public class BallTests : GameTest
 {
 	[Fact]

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Job 11: the commentary bubble in each mode and when it clears.</summary>
+/// <summary>The commentary bubble in each mode and when it clears.</summary>
 public class CommentaryTests : GameTest
 {
 	[Fact]

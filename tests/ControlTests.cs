@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 21: pause, switching sides and replaying the last shot.</summary>
+/// <summary>Pause, switching sides and replaying the last shot.</summary>
 public class ControlTests : GameTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13, 14 and 18: the location, the press table and the credit links.</summary>
+/// <summary>The location, the press table and the credit links.</summary>
 public class CourtTests : GameTest
 {
 	[Fact]

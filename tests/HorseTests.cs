@@ -2,7 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 6: HORSE and PIG, set and matched shots, letters, the challenge and victory.</summary>
+/// <summary>HORSE and PIG, set and matched shots, letters, the challenge and victory.</summary>
 public class HorseTests : GameTest
 {
 	public HorseTests ()

@@ -2,7 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15, 16 and 17: saved items, the customization buttons, the hat and the delayed show.</summary>
+/// <summary>Saved items, the customization buttons, the hat and the delayed show.</summary>
 public class ItemTests : GameTest
 {
 	[Fact]

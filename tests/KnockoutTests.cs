@@ -2,7 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 5: knockout, four periods against player 2 (the AI, shooting by itself), with career wins and losses and XP against the AI.</summary>
+/// <summary>Knockout, four periods against player 2 (the AI, shooting by itself), with career wins and losses and XP against the AI.</summary>
 public class KnockoutTests : GameTest
 {
 	public KnockoutTests ()

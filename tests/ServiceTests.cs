@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Jobs 9 (posting), 10, 19 and 20: sign-in and leaderboards, ads at game over, purchases.</summary>
+/// <summary>Sign-in and leaderboards, ads at game over, purchases.</summary>
 public class ServiceTests : GameTest
 {
 	public ServiceTests ()

@@ -2,7 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 3, 4 and 9: streak and timed games played to their end, and what the end shows.</summary>
+/// <summary>Streak and timed games played to their end, and what the end shows.</summary>
 public class StreakTimedTests : GameTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7 and 8: trick shot scoring, retry and save; the tutorial's steps.</summary>
+/// <summary>Trick shot scoring, retry and save; the tutorial's steps.</summary>
 public class TrickShotTutorialTests : GameTest
 {
 	/// <summary>From x = -3, 9 from P1Net, a swish into hoop 1 that peaked at 6.4.</summary>
