@@ -10,9 +10,9 @@ public class Hat : MonoBehaviour
     /// </summary>
     private void OnEnable()
 	{
-		for (int i = 0; i < this.hair.Count; i++)
+		for (int i = 0; i < hair.Count; i++)
 		{
-			this.hair[i].GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
+			hair[i].color = new Color(1f, 1f, 1f, 0f);
 		}
 	}
 
@@ -21,9 +21,9 @@ public class Hat : MonoBehaviour
 	/// </summary>
 	private void OnDisable()
 	{
-		for (int i = 0; i < this.hair.Count; i++)
+		for (int i = 0; i < hair.Count; i++)
 		{
-			this.hair[i].GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+			hair[i].color = new Color(1f, 1f, 1f, 1f);
 		}
 	}
 }
