@@ -63,7 +63,7 @@ public class Basketball : MonoBehaviour {
     // Details about shot:
     private float ballHeight; // records the height of the shot. As soon as a ball is let go, its height is 0. Every time the ball goes higher it updates and eventually has two statuses: the highest point the ball goes to and the height the ball made it to the rim on the first bounce
     private float maxHeight; // if the ball hits the rim, its max height is recorded. 
-    private Rigidbody2D ballVelocity;
+    private Rigidbody2D ballRigidbody;
 
     // Animator controller
     private Animator P1Net;
@@ -129,7 +129,7 @@ public class Basketball : MonoBehaviour {
         P1Net = GameObject.FindWithTag("P1Net").GetComponent<Animator>();
         P2Net = GameObject.FindWithTag("P2Net").GetComponent<Animator>();
         ballSprite = GetComponent<SpriteRenderer>();
-        ballVelocity = GetComponent<Rigidbody2D>();
+        ballRigidbody = GetComponent<Rigidbody2D>();
     }
 
     void Update () {
@@ -178,7 +178,7 @@ public class Basketball : MonoBehaviour {
 
         // A falling live ball below 2.5 misses when bounces are not allowed, or when it has not
         // risen above 2.5 since its bounce. For example, a bounce that peaks at 2.3 is a miss.
-        if (ballVelocity.velocity.y < 0f) {
+        if (ballRigidbody.velocity.y < 0f) {
             if (transform.position.y < 2.5f && liveBall) {
                 if (!bounceAllowed || (bounced && ballHeight < 2.5f)) {
                     shotMissed();
@@ -485,7 +485,7 @@ public class Basketball : MonoBehaviour {
                 IncreaseStamina(player);
             replayBall = false;
             replayOver = false;
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         }
     }
 }
