@@ -17,10 +17,10 @@ public class Basketballs : MonoBehaviour {
         basketballs = new List<GameObject>();
         for (int i = 0; i < ballAmount; i++)
         {
-            GameObject temp = Instantiate(ballType);
-            temp.SetActive(false);
-            basketballs.Add(temp);
-            temp.transform.parent = transform;
+            GameObject basketball = Instantiate(ballType);
+            basketball.SetActive(false);
+            basketballs.Add(basketball);
+            basketball.transform.parent = transform;
         }
     }
 }
