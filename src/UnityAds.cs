@@ -506,8 +506,7 @@ public class UnityAds : MonoBehaviour
 
 		if (PlayerPrefs.HasKey ("adShown"))
 		{
-			long currentTemp = System.Convert.ToInt64 (PlayerPrefs.GetString ("adShown"));
-			rewardTime = System.DateTime.FromBinary (currentTemp);
+			rewardTime = System.DateTime.FromBinary (System.Convert.ToInt64 (PlayerPrefs.GetString ("adShown")));
 
 			if (currentTime.Subtract (rewardTime).TotalMinutes > adWaitTime)
 			{
@@ -544,8 +543,7 @@ public class UnityAds : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey ("creditRewarded"))
 			{
-				long currentTemp = System.Convert.ToInt64 (PlayerPrefs.GetString ("creditRewarded"));
-				rewardTime = System.DateTime.FromBinary (currentTemp);
+				rewardTime = System.DateTime.FromBinary (System.Convert.ToInt64 (PlayerPrefs.GetString ("creditRewarded")));
 
 				if (currentTime.Subtract (rewardTime).TotalHours > creditWaitTime)
 					rewardCredit = true;
