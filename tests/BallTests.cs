@@ -105,8 +105,10 @@ public class BallTests : GameTest
 	public void FlamesFollowTheShootersFire ()
 	{
 		Run ("click GameManager startGame 1");
-		for (int i = 0; i < 3; i++)
-			Run ("shoot 1 0 60 10", "ball 0 4 0 -1", "hit P1HoopTrigger1", "hit P1HoopTrigger2 hoopTriggerBottom");
+		for (int i = 0; i < 3; i++) {
+			Run ("shoot 1 0 60 10");
+			Score (1);
+		}
 		var pool = Get<Basketballs> ().basketballs;
 		Assert.True (pool[2].transform.GetChild (0).GetComponent<ParticleSystem> ().emission.enabled);
 		Run ("wait 3.5", "shoot 1 0 60 10");
